@@ -104,7 +104,7 @@ namespace UnityEngine.Terrain
             return (int)MathF.Floor( at / CellSize );
         }
 
-        public void GetHeightAndRotation( Vector3 position, ref Vector3 z, ref Vector3 angel )
+        public void GetHeightAndRotation( Vector3 position, ref Vector3 z, ref Vector3 angle )
         {
             int i = Cell( position.X ), j = Cell( position.Z );
             float u = position.X / CellSize - i, v = position.Z / CellSize - j;
@@ -113,7 +113,7 @@ namespace UnityEngine.Terrain
             float slopeZ = MathHelper.Lerp( h01 - h00, h11 - h10, u ) / CellSize;
 
             z = new Vector3( position.X, MathHelper.Lerp( MathHelper.Lerp( h00, h10, u ), MathHelper.Lerp( h01, h11, u ), v ), position.Z );
-            angel = new Vector3( -MathF.Atan( slopeZ ), 0, MathF.Atan( slopeX ) );
+            angle = new Vector3( -MathF.Atan( slopeZ ), 0, MathF.Atan( slopeX ) );
         }
 
         public bool CanAct( EGridType type, Vector3 position, Vector3 extentMin, Vector3 extentMax )

@@ -43,13 +43,13 @@ namespace DotaX.Kinetics
 
             Debug.Assert( Landscapes.Length == 1 );
 
-            Vector3 t_z = Vector3.Zero, t_angel = Vector3.Zero;
-            Landscapes[0].WarCraftMapPath.GetHeightAndRotation( transform.Position, ref t_z, ref t_angel );
+            Vector3 t_z = Vector3.Zero, t_angle = Vector3.Zero;
+            Landscapes[0].WarCraftMapPath.GetHeightAndRotation( transform.Position, ref t_z, ref t_angle );
             transform.Position = t_z;
             transform.RotationBefore = Matrix.CreateRotationZ( FaceDirection );
-            transform.RotationAfter = Matrix.CreateRotationX( t_angel.X )
-                                    * Matrix.CreateRotationY( t_angel.Y )
-                                    * Matrix.CreateRotationZ( t_angel.Z )
+            transform.RotationAfter = Matrix.CreateRotationX( t_angle.X )
+                                    * Matrix.CreateRotationY( t_angle.Y )
+                                    * Matrix.CreateRotationZ( t_angle.Z )
                                     ;
             transform.Rotation = new Vector3( 0, -1.57f, -1.57f );
         }
@@ -107,13 +107,13 @@ namespace DotaX.Kinetics
                 // can act.
                 if ( t_CanAct == true )
                 {
-                    Vector3 t_z = Vector3.Zero, t_angel = Vector3.Zero;
-                    t_landscape.WarCraftMapPath.GetHeightAndRotation( transform.Position, ref t_z, ref t_angel );
+                    Vector3 t_z = Vector3.Zero, t_angle = Vector3.Zero;
+                    t_landscape.WarCraftMapPath.GetHeightAndRotation( transform.Position, ref t_z, ref t_angle );
                     transform.Position = t_z;
                     transform.RotationBefore = Matrix.CreateRotationZ( FaceDirection );
-                    transform.RotationAfter = Matrix.CreateRotationX( t_angel.X )
-                                            * Matrix.CreateRotationY( t_angel.Y )
-                                            * Matrix.CreateRotationZ( t_angel.Z )
+                    transform.RotationAfter = Matrix.CreateRotationX( t_angle.X )
+                                            * Matrix.CreateRotationY( t_angle.Y )
+                                            * Matrix.CreateRotationZ( t_angle.Z )
                                             ;
                     transform.Rotation = new Vector3( 0, -1.57f, -1.57f );
                 }
